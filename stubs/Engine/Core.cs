@@ -345,6 +345,11 @@ namespace UnityEngine
 			get { return false; }
 		}
 
+		public static string identifier
+		{
+			get { return "com.examplestudio.BabyBubbleBird"; }
+		}
+
 		public static string version
 		{
 			get { return Environment.GetEnvironmentVariable("STUB_APP_VERSION") ?? "1.0"; }

@@ -40,6 +40,12 @@ namespace UnityEngine
 			}
 		}
 
+		// Every live component of that kind, for the stand-ins that the frame loop drives.
+		internal static T[] FindAll<T>()
+		{
+			return Host.objects.ToArray().SelectMany(o => o.Components.OfType<T>()).ToArray();
+		}
+
 		static bool IsNull(Object o)
 		{
 			return o is null || o.destroyed;
