@@ -85,12 +85,12 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
 		{
 			WelrinorSingletonSafe<WelrinorDialog>.Instance.Show(gift.Message, gift.Title, new string[1]
 			{
-				TextStrings.Get(Localization.rowIds.ID_OK)
+				TextStrings.Get(Google2u.Localization.rowIds.ID_OK)
 			}, true, WelrinorSingletonSafe<BuyDialog>.Instance.adminGift).Closed += delegate(string buttonText)
 			{
 				// Only OK grants the gift. Any other close leaves it unused, so it is offered
 				// again on the next home-scene load.
-				if (buttonText == TextStrings.Get(Localization.rowIds.ID_OK))
+				if (buttonText == TextStrings.Get(Google2u.Localization.rowIds.ID_OK))
 				{
 					if (gift.AwardCoins != 0)
 					{

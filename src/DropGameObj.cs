@@ -15,11 +15,11 @@ public class DropGameObj : MonoBehaviour,
     private Color normalColor;
     
 
-    public event Action<DragGameObj> objectDropped;
+    public event Action<DragMe> objectDropped;
     
-    public event Action<DragGameObj> objectEntered;
+    public event Action<DragMe> objectEntered;
 
-    public event Action<DragGameObj> objectExited;
+    public event Action<DragMe> objectExited;
 
 
     /// <summary>
@@ -37,11 +37,11 @@ public class DropGameObj : MonoBehaviour,
     public void OnDrop(PointerEventData data)
     {
         // The highlight is always reset on drop, even when the dragged object is not a
-        // DragGameObj.
+        // DragMe.
         if (containerImage != null)
             containerImage.color = normalColor;
 
-        DragGameObj dragGameObj = GetDragGameObj(data);
+        DragMe dragGameObj = GetDragGameObj(data);
         if (dragGameObj != null && objectDropped != null)
         {
             objectDropped(dragGameObj);
@@ -50,8 +50,8 @@ public class DropGameObj : MonoBehaviour,
 
     public void OnPointerEnter(PointerEventData data)
     {
-        DragGameObj dragGameObj = GetDragGameObj(data);
-        // Only a DragGameObj highlights the target. Other drags are ignored here.
+        DragMe dragGameObj = GetDragGameObj(data);
+        // Only a DragMe highlights the target. Other drags are ignored here.
         if (dragGameObj != null)
         {
             if (containerImage != null)
@@ -70,7 +70,7 @@ public class DropGameObj : MonoBehaviour,
         if (containerImage != null)
             containerImage.color = normalColor;
 
-        DragGameObj dragGameObj = GetDragGameObj(data);
+        DragMe dragGameObj = GetDragGameObj(data);
         if (dragGameObj != null && objectExited != null)
         {
             objectExited(dragGameObj);
@@ -79,15 +79,15 @@ public class DropGameObj : MonoBehaviour,
     
     /// <summary>
     /// Returns null when nothing is being dragged, and logs an error when the dragged object has no
-    /// DragGameObj.
+    /// DragMe.
     /// </summary>
-    private DragGameObj GetDragGameObj(PointerEventData data)
+    private DragMe GetDragGameObj(PointerEventData data)
     {
         GameObject go = data.pointerDrag;
         if (go == null)
             return null;
 
-        DragGameObj dragGameObj = go.GetComponent<DragGameObj>();
+        DragMe dragGameObj = go.GetComponent<DragMe>();
         if (dragGameObj == null)
         {
             Debug.LogError("dragging a null sprite");

@@ -72,7 +72,7 @@ public class SaleManager : WelrinorSingleton<SaleManager>
 		var forceShow = AppConfig.TEST;
 		// && binds tighter than ||: a 40% roll plus over 12 hours since the last viewed sale, or
 		// forced in test builds.
-		if (WelrinorRandom.getRandomWeightageBool(40f) && DateTime.UtcNow.Subtract(Utilities.PlayerPrefs.GetDate(LastNowSaleKey, DateTime.MinValue)).TotalHours > 12 || forceShow)
+		if (WelrinorRandom.getRandomWeightageBool(40f) && DateTime.UtcNow.Subtract(WelrinorPlayerPrefs.GetDate(LastNowSaleKey, DateTime.MinValue)).TotalHours > 12 || forceShow)
 		{
 			// Starts a minute in the past so it is active immediately; lasts 20, 30 or 60 minutes
 			// with 30 twice as likely.
@@ -87,7 +87,7 @@ public class SaleManager : WelrinorSingleton<SaleManager>
 		{
 			// Records the view only while an in-app sale is running, which starts the 12-hour gap
 			// for the next now-sale.
-			Utilities.PlayerPrefs.SetDate(LastNowSaleKey, DateTime.UtcNow);
+			WelrinorPlayerPrefs.SetDate(LastNowSaleKey, DateTime.UtcNow);
 		}
 	}
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using Google2u.Localization;
-using DG.Tweening;
 
 namespace Welrinor
 {

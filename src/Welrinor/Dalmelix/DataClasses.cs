@@ -1,4 +1,3 @@
-using SimpleJSON;
 using Newtonsoft.Json;
 using CodeStage.AntiCheat.ObscuredTypes;
 

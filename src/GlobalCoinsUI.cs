@@ -1,0 +1,9 @@
+using Welrinor;
+
+public class GlobalCoinsUI : WelrinorSingletonSafe<GlobalCoinsUI>
+{
+	public void AddCoinsDefault(int coins)
+	{
+		WelrinorSingleton<ItemManager>.Instance.AddGems(coins);
+	}
+}

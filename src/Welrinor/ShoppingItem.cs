@@ -1,0 +1,9 @@
+namespace Welrinor
+{
+	/// <summary>
+	/// An entry of the game's shop.
+	/// </summary>
+	public class ShoppingItem
+	{
+	}
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace Welrinor
+{
+	/// <summary>
+	/// A singleton that belongs to a scene (dialogs, the buy dialog, the ads state): the scene's own
+	/// object registers itself, and Instance makes one when the scene has none. It goes with its scene.
+	/// </summary>
+	public class WelrinorSingletonSafe<T> : MonoBehaviour where T : MonoBehaviour
+	{
+		private static T instance;
+
+		public static T Instance
+		{
+			get
+			{
+				if (instance == null)
+				{
+					instance = new GameObject(typeof(T).Name).AddComponent<T>();
+				}
+				return instance;
+			}
+		}
+
+		// Subclasses declare no Awake, so this one always runs.
+		void Awake()
+		{
+			instance = this as T;
+		}
+	}
+}
