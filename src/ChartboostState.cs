@@ -28,7 +28,7 @@ public class ChartboostState : WelrinorSingletonSafe<ChartboostState> {
 	}
 
 	public void ShowRewardedVideo(Action toReward){
-		this.toReward = null;
+		this.toReward = toReward;
 		AdMediator.showVideo();
 		RewardedVideoCompleted();
 	}

@@ -42,9 +42,8 @@ public class SaleManager : WelrinorSingleton<SaleManager>
 					}
 				}
 			}
-
-			ActiveSalesUpdated();
 		}
+		ActiveSalesUpdated();
 
 		// Scheduling is delayed 10 seconds after startup.
 		LeanTween.delayedCall(gameObject, SCHEDULE_FUTURE_NOTIFICATIONS_DELAY, () => ScheduleFutureNotifications());

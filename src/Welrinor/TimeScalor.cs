@@ -10,7 +10,7 @@ namespace Welrinor
         /// </summary>
         private Stack prevTime = new Stack();
 
-        public bool IsPaused { get { return (prevTime.Count == 0); } }
+        public bool IsPaused { get { return (prevTime.Count > 0); } }
         public void StopTime()
         {
             prevTime.Push(Time.timeScale);

@@ -97,15 +97,15 @@ namespace UnityEngine
 				Thread.Sleep((int)(FrameTime * 1000));
 			}
 			Time.Advance(FrameTime);
-			if (pendingScene >= 0)
-			{
-				LoadPendingScene();
-			}
 			var actions = nextFrame.ToArray();
 			nextFrame.Clear();
 			foreach (var action in actions)
 			{
 				action();
+			}
+			if (pendingScene >= 0)
+			{
+				LoadPendingScene();
 			}
 			foreach (var mb in Behaviours().Where(b => !b.started && b.isActiveAndEnabled))
 			{

@@ -57,28 +57,35 @@ public class GoogleAnalyticsClient
 {
 	static readonly string[] HitTypes = { "screenview", "event", "transaction", "item" };
 	readonly List<KeyValuePair<string, string>> hit = new List<KeyValuePair<string, string>>();
+	readonly List<KeyValuePair<string, string>> nextHit = new List<KeyValuePair<string, string>>();
 	string userId;
+	bool sent;
 
 	public string lastScreenName { get; private set; }
 
 	void Add(string key, object value)
 	{
-		hit.Add(new KeyValuePair<string, string>(key, Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)));
+		// What is set after a hit was sent goes with the next hit.
+		(sent ? nextHit : hit).Add(new KeyValuePair<string, string>(key, Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)));
 	}
 
 	public void CreateHit(GoogleAnalyticsHitType hitType)
 	{
 		hit.Clear();
+		sent = false;
 		Add("v", 1);
 		Add("t", HitTypes[(int)hitType]);
 		if (userId != null)
 		{
 			Add("uid", userId);
 		}
+		hit.AddRange(nextHit.Where(p => p.Key != "uid"));
+		nextHit.Clear();
 	}
 
 	public void Send()
 	{
+		sent = true;
 		GoogleAnalytics.Send(string.Join("&", hit.Select(p => p.Key + "=" + WebUtility.UrlEncode(p.Value))));
 	}
 

@@ -90,7 +90,9 @@ namespace Welrinor.Dalmelix
             private GetUserRequest newGetUserRequest()
             {
                 GetUserRequest req = new GetUserRequest();
-                // GameId by default set to DalmelixAPI.DalmelixGameId
+                // GameId by default set to DalmelixAPI.DalmelixGameId. The request asks for the game
+                // config, which is what the fetch is for.
+                req.FetchAll(true);
                 return req;
             }
             #endregion request / response
