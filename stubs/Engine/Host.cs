@@ -37,6 +37,11 @@ namespace UnityEngine
 		/// <summary>Forgets every object, coroutine, tween and setting; PlayerPrefs are read again from dataFolder.</summary>
 		public static void Reset(string dataFolder)
 		{
+			// The scene's objects are destroyed as on a scene change, then anything left is dropped.
+			foreach (var go in objects.Where(o => o.transform.parent == null).ToArray())
+			{
+				go.DestroyNow();
+			}
 			foreach (var go in objects)
 			{
 				go.destroyed = true;

@@ -39,7 +39,11 @@ public class UM_InAppPurchaseManager : SA.Pattern.Singleton<UM_InAppPurchaseMana
 
 	static UM_InAppPurchaseManager()
 	{
-		Host.Resetting += () => paying = false;
+		Host.Resetting += () =>
+		{
+			paying = false;
+			OnPurchaseFinished = null;
+		};
 	}
 
 	static Dictionary<string, string> ReadCatalog()

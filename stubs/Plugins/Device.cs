@@ -85,6 +85,11 @@ public class AndroidNativeUtility : SA.Pattern.Singleton<AndroidNativeUtility>
 
 	public static event Action<AN_PackageCheckResult> OnPackageCheckResult;
 
+	static AndroidNativeUtility()
+	{
+		Host.Resetting += () => OnPackageCheckResult = null;
+	}
+
 	// The phone answers on the next frame.
 	public void CheckIsPackageInstalled(string packageName)
 	{

@@ -96,6 +96,11 @@ public class UM_GameServiceManager : SA.Pattern.Singleton<UM_GameServiceManager>
 	public static event Action OnPlayerConnected;
 	public static event Action OnPlayerDisconnected;
 
+	static UM_GameServiceManager()
+	{
+		Host.Resetting += () => OnPlayerConnected = OnPlayerDisconnected = null;
+	}
+
 	public bool IsConnected { get; private set; }
 
 	public UM_Player Player { get; private set; }
