@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace Welrinor
 {
@@ -26,6 +27,10 @@ namespace Welrinor
 		public string amazonId;
 		public List<string> iconUrls = new List<string>();
 		public List<string> interstitialUrls = new List<string>();
+		/// <summary>
+		/// Found on this device, so it is not part of the config.
+		/// </summary>
+		[JsonIgnore]
 		public Status status = Status.UNCHECKED;
 
 		public PromoApp()

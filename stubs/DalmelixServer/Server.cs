@@ -52,11 +52,20 @@ public class DalmelixServer : IDisposable
 			string body = new StreamReader(context.Request.InputStream).ReadToEnd();
 			string path = context.Request.Url.AbsolutePath;
 			Console.WriteLine("[server] " + context.Request.HttpMethod + " " + path + " " + body);
-			string answer = Answer(context.Request.HttpMethod, path, body);
-			if (answer == null)
+			string answer;
+			try
 			{
-				context.Response.StatusCode = 404;
-				answer = "{}";
+				answer = Answer(context.Request.HttpMethod, path, body);
+				if (answer == null)
+				{
+					context.Response.StatusCode = 404;
+					answer = "{}";
+				}
+			}
+			catch (Exception e)
+			{
+				context.Response.StatusCode = 500;
+				answer = new JsonObject { ["Status"] = Error, ["ErrorMessage"] = e.Message }.ToJsonString();
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(answer);
 			context.Response.ContentType = "application/json";
