@@ -31,12 +31,12 @@ public class UM_Achievement
 
 public class UltimateMobileSettings
 {
-	public static readonly UltimateMobileSettings Instance = new UltimateMobileSettings();
-
 	static readonly string[] Hidden = { "Richer", "Richest", "SuperStar", "RockStar" };
 	static readonly string[] Ids = { "Rich", "Richer", "Richest", "Protector", "Keeper", "Defender", "Guardian", "Champion", "King", "MasterMind", "Genius", "Rookie", "Player", "Star", "SuperStar", "RockStar" };
 
 	internal List<UM_Achievement> achievements;
+
+	public static readonly UltimateMobileSettings Instance = new UltimateMobileSettings();
 
 	UltimateMobileSettings()
 	{
