@@ -36,7 +36,7 @@ public abstract class GameTest : IDisposable
 		Host.Reset(Folder);
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Host.Reset(Path.GetTempPath());
 		Directory.Delete(Folder, true);
