@@ -3,35 +3,16 @@ using UnityEngine;
 namespace Welrinor
 {
 	/// <summary>
-	/// One MonoBehaviour of each kind for the app's life: Instance returns the live one, or makes it on
-	/// its own object, kept across scene loads. Pausing the app calls Save, resuming calls RefreshPause,
-	/// and quitting calls Save and then AppIsQuiting.
+	/// One MonoBehaviour of each kind for the app's life: a WelrinorSingletonSafe kept across scene
+	/// loads. Pausing the app calls Save, resuming calls RefreshPause, and quitting calls Save and
+	/// then AppIsQuiting.
 	/// </summary>
-	public class WelrinorSingleton<T> : MonoBehaviour where T : MonoBehaviour
+	public class WelrinorSingleton<T> : WelrinorSingletonSafe<T> where T : MonoBehaviour
 	{
-		private static T instance;
-
-		public static T Instance
-		{
-			get
-			{
-				if (instance == null)
-				{
-					instance = new GameObject(typeof(T).Name).AddComponent<T>();
-				}
-				return instance;
-			}
-		}
-
-		public static bool HasInstance
-		{
-			get { return instance != null; }
-		}
-
 		// Subclasses declare no Awake, so this one always runs.
-		void Awake()
+		new void Awake()
 		{
-			instance = this as T;
+			base.Awake();
 			DontDestroyOnLoad(gameObject);
 		}
 

@@ -4,7 +4,7 @@ namespace Welrinor
 {
 	/// <summary>
 	/// A singleton that belongs to a scene (dialogs, the buy dialog, the ads state): the scene's own
-	/// object registers itself, and Instance makes one when the scene has none. It goes with its scene.
+	/// object registers itself, and Instance makes one on its own object when there is none.
 	/// </summary>
 	public class WelrinorSingletonSafe<T> : MonoBehaviour where T : MonoBehaviour
 	{
@@ -22,8 +22,13 @@ namespace Welrinor
 			}
 		}
 
+		public static bool HasInstance
+		{
+			get { return instance != null; }
+		}
+
 		// Subclasses declare no Awake, so this one always runs.
-		void Awake()
+		protected void Awake()
 		{
 			instance = this as T;
 		}
