@@ -106,7 +106,7 @@ namespace UnityEngine
 			nextFrame.Clear();
 			foreach (var action in actions)
 			{
-				action();
+				Guarded(action);
 			}
 			if (pendingScene >= 0)
 			{
@@ -123,7 +123,7 @@ namespace UnityEngine
 			}
 			if (Updating != null)
 			{
-				Updating();
+				Guarded(Updating);
 			}
 			foreach (var co in coroutines.ToArray())
 			{
@@ -141,6 +141,19 @@ namespace UnityEngine
 				}
 			}
 			coroutines.RemoveAll(c => c.done);
+		}
+
+		// As in Unity, an exception is logged and the frame goes on.
+		static void Guarded(Action action)
+		{
+			try
+			{
+				action();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
 		}
 
 		/// <summary>Runs frames for the given seconds of game time.</summary>

@@ -114,7 +114,7 @@ public class UM_GameServiceManager : SA.Pattern.Singleton<UM_GameServiceManager>
 			Debug.Log("[game services] sign-in " + (IsConnected ? "succeeded" : "failed"));
 			if (IsConnected)
 			{
-				Player = new UM_Player { PlayerId = "player-" + SystemInfo.deviceUniqueIdentifier.Substring(0, 8) };
+				Player = new UM_Player { PlayerId = "player-" + SystemInfo.deviceUniqueIdentifier };
 				OnPlayerConnected?.Invoke();
 			}
 			else
