@@ -28,6 +28,11 @@ public class CrossPromotionTests : GameTest
 			Checker.Viewed(url);
 		}
 		UnityEngine.Host.Pause();
+		// Views counted after the save are dropped when a resume reads the counts back.
+		Checker.Viewed(urls[0]);
+		Checker.Viewed(urls[0]);
+		UnityEngine.Host.Resume();
+		Assert.Equal(urls[0], Checker.GetLowestViewed(urls));
 		Relaunch(2);
 		Assert.Equal(urls[0], Checker.GetLowestViewed(urls));
 	}

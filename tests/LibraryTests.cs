@@ -11,7 +11,8 @@ public class LibraryTests : GameTest
 	public void SharingRateAndInviteTextsFollowTheLanguage()
 	{
 		Assert.EndsWith(" - puzzlegame.example", Communicator.GetSharingText(12));
-		Assert.Contains("5", Communicator.RateMeDialog() + Communicator.FbInviteDialog() + "5");
+		Assert.Contains("review", Communicator.RateMeDialog());
+		Assert.Contains("invite", Communicator.FbInviteDialog().ToLowerInvariant());
 		Application.systemLanguage = SystemLanguage.French;
 		Assert.Equal("Come and play Baby Bubble Bird with me", Communicator.GetSharingText());
 		Assert.Equal("Come and play Baby Bubble Bird with me - puzzlegame.example", Communicator.GetSharingText(3));
