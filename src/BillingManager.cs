@@ -80,7 +80,7 @@ public class BillingManager : WelrinorSingleton<BillingManager>
 		}
 		string productId = result.product.id;
 		string transactionId = result.TransactionId;
-		float price = float.Parse(WelrinorStringLib.getCurrencyString(result.product.LocalizedPrice), System.Globalization.CultureInfo.InvariantCulture);
+		float price = float.Parse(WelrinorStringLib.getCurrencyString(result.product.LocalizedPrice));
 		purchasedTransactions.Add(transactionId);
 		int maxLevel = WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked;
 		WelrinorSingleton<DalmelixPurchaseValidator>.Instance.ValidatePurchaseGoogle(transactionId, result.purchaseData, result.signature, productId, productId, price, CURRENCY, (validation) =>

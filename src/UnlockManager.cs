@@ -54,7 +54,7 @@ public class UnlockManager : WelrinorSingleton<UnlockManager>
 		Animals ret = Animals.NONE;
 		foreach (var pair in animalLevels)
 		{
-			if (exact ? pair.Value == level : pair.Value <= level)
+			if ((exact ? pair.Value == level : pair.Value <= level) && (ret == Animals.NONE || pair.Value > animalLevels[ret]))
 			{
 				ret = pair.Key;
 			}

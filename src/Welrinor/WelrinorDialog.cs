@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -54,15 +55,17 @@ namespace Welrinor
 			var image = new GameObject("Icon").AddComponent<Image>();
 			image.transform.SetParent(dialog.transform, false);
 			image.sprite = icon;
-			foreach (string label in buttons ?? new string[0])
+			var labels = new List<string>(buttons ?? new string[0]);
+			foreach (string label in labels)
 			{
 				AddButton(dialog, label, label);
 			}
 			if (closable)
 			{
 				AddButton(dialog, CLOSE, null);
+				labels.Add(CLOSE);
 			}
-			WelrinorLog.Info("Dialog: [" + title + "] " + message + " (buttons: " + string.Join(", ", buttons ?? new string[0]) + (closable ? (buttons == null ? "" : ", ") + CLOSE : "") + ")");
+			WelrinorLog.Info("Dialog: [" + title + "] " + message + " (buttons: " + string.Join(", ", labels) + ")");
 			return dialog;
 		}
 

@@ -117,16 +117,13 @@ namespace UnityEngine
 		public Sprite sprite { get; set; }
 	}
 
-	/// <summary>Nothing is animated: the animator keeps its speed and the last trigger set.</summary>
+	/// <summary>Nothing is animated: the animator keeps its speed, and triggers change nothing.</summary>
 	public class Animator : Behaviour
 	{
 		public float speed { get; set; } = 1f;
 
-		internal string lastTrigger;
-
 		public void SetTrigger(string name)
 		{
-			lastTrigger = name;
 		}
 	}
 
