@@ -9,7 +9,7 @@ using Xunit;
 public class NotificationTests : GameTest
 {
 	[Fact]
-	public void RemindersTheUpdateNoticeAndSaleNoticesAreScheduled()
+	public void RemindersTheUpdateNoticeAndSaleNoticesAreScheduledAndALaunchFromOneIsReported()
 	{
 		Launch(40);
 		var pending = AndroidNotificationManager.Instance.LoadPendingNotifications();
@@ -17,6 +17,10 @@ public class NotificationTests : GameTest
 		Assert.Equal(new[] { 24, 24, 48, 48, 70, 120, 240, 240, 600 }, hours);
 		Assert.Equal(3, pending.Count(n => n.title.Contains("Bonus Sale")));
 		Assert.Single(pending, n => n.title == "Update available");
+
+		AndroidNotificationManager.LaunchNotificationId = pending.First().id;
+		Relaunch(1);
+		Assert.Contains(AnalyticsHits(), h => h.Contains("ec=Notifications&ea=" + System.Net.WebUtility.UrlEncode(pending.First().title)));
 	}
 
 	[Fact]
@@ -26,15 +30,5 @@ public class NotificationTests : GameTest
 		WelrinorSingleton<WelrinorSetting>.Instance.userSetting.notificationOn = false;
 		Host.Run(40);
 		Assert.Empty(AndroidNotificationManager.Instance.LoadPendingNotifications());
-	}
-
-	[Fact]
-	public void TheNotificationThatLaunchedTheAppIsReported()
-	{
-		Launch(40);
-		var first = AndroidNotificationManager.Instance.LoadPendingNotifications().First();
-		AndroidNotificationManager.LaunchNotificationId = first.id;
-		Relaunch(1);
-		Assert.Contains(AnalyticsHits(), h => h.Contains("ec=Notifications&ea=" + System.Net.WebUtility.UrlEncode(first.title)));
 	}
 }

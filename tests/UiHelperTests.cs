@@ -145,6 +145,8 @@ public class UiHelperTests : GameTest
 		go.AddComponent<TruncateName>();
 		go.SetActive(true);
 		Assert.Equal("Bubble Bird", go.GetComponent<Text>().text);
+		go.GetComponent<TruncateName>().SetText("Hello world        ");
+		Assert.Equal("Hello world        ", go.GetComponent<Text>().text);
 
 		var tween = Make<TweenSize>("panel");
 		tween.start = 0;

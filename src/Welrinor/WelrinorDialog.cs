@@ -40,7 +40,6 @@ namespace Welrinor
 		public IWelrinorDialog ShowBoost(WelrinorPackDialogUI.Theme theme, Sprite icon, string message, BillingManager.Currency reward, string title, string buyText)
 		{
 			var pack = Build<WelrinorPackDialogUI>(title, message, icon, new string[] { buyText }, true, null);
-			pack.theme = theme;
 			AddText(pack.transform, "Reward", reward.ToString());
 			WelrinorLog.Info("Pack dialog: " + theme + ", reward: " + reward);
 			return pack;

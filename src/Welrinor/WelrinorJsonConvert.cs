@@ -48,16 +48,11 @@ namespace Welrinor
 		}
 
 		/// <summary>
-		/// Leaves null values out; dateFormat, when given, is the format of the dates.
+		/// Leaves null values out.
 		/// </summary>
 		public static string SerializeObjectIgnoreNull(object value, Formatting formatting, string dateFormat = null)
 		{
-			var ignoreNull = new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore };
-			if (!string.IsNullOrEmpty(dateFormat))
-			{
-				ignoreNull.DateFormatString = dateFormat;
-			}
-			return JsonConvert.SerializeObject(value, formatting, ignoreNull);
+			return JsonConvert.SerializeObject(value, formatting, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
 		}
 
 		public static void PopulateObject(string json, object target)

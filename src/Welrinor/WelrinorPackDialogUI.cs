@@ -11,7 +11,5 @@ namespace Welrinor
 			PREMIUM,
 			CHRISTMAS
 		}
-
-		public Theme theme;
 	}
 }

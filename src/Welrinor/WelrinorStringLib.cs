@@ -345,7 +345,7 @@ namespace Welrinor
         /// </summary>
         public static string Truncate(string name, int maxLength)
         {
-            if (name.Length > maxLength)
+            if (name.Trim().Length > maxLength)
             {
                 name = name.Trim().Substring(0, maxLength + 1);
                 if (name.Contains(" "))

@@ -41,11 +41,6 @@ namespace UnityEngine
 		{
 			return HashCode.Combine(x, y);
 		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:F1}, {1:F1})", x, y);
-		}
 	}
 
 	public struct Vector3
@@ -71,11 +66,6 @@ namespace UnityEngine
 		internal NumV Num
 		{
 			get { return new NumV(x, y, z); }
-		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
 		}
 	}
 
@@ -153,11 +143,6 @@ namespace UnityEngine
 		public static Color white
 		{
 			get { return new Color(1f, 1f, 1f, 1f); }
-		}
-
-		public override string ToString()
-		{
-			return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 		}
 	}
 
