@@ -47,14 +47,24 @@ public class AdminGiftTests : GameTest
 	}
 
 	[Fact]
-	public void APlayerIdGiftIsForThatPlayerOnly()
+	public void GiftsForTheAdvertisingIdAndTheSignedInPlayerShowFromTheStart()
 	{
-		FetchGifts(Gift("player", "\"PlayerId\": \"player-device-1\"", "For the player", "2099-01-01T00:00:00Z"));
-		Assert.True(WelrinorSingleton<AdminGiftChecker>.Instance.MyGiftAvailable);
+		FetchGifts(
+			Gift("adv", "\"AdvertiserId\": \"adv-test-id\"", "For this phone", "2099-01-01T00:00:00Z"),
+			Gift("player", "\"PlayerId\": \"player-device-1\"", "For the player", "2099-01-01T00:00:00Z"));
+
+		Relaunch(2);
+		Assert.True(Logged("Dialog: [Gift] For this phone"));
+		Assert.True(UnityEngine.Host.Click("OK"));
+		Assert.Equal(50, ItemManager.Gems);
 
 		UM_GameServiceManager.SignInFails = true;
 		Relaunch(2);
-		WelrinorSingleton<AdminGiftChecker>.Instance.Check();
-		Assert.False(WelrinorSingleton<AdminGiftChecker>.Instance.MyGiftAvailable);
+		Assert.False(Logged("Dialog: [Gift]"));
+
+		UM_GameServiceManager.SignInFails = false;
+		Relaunch(2);
+		Assert.True(UnityEngine.Host.Click("OK"));
+		Assert.Equal(100, ItemManager.Gems);
 	}
 }
