@@ -58,6 +58,7 @@ public static class Launcher
 		Add<SaleFooter>(root, "SaleFooter").saleObjs = new GameObject[0];
 		Add<ContactUsButton>(root, "ContactUs");
 		Add<AchievementsButton>(root, "Achievements");
+		Add<PlusOneButton>(root, "PlusOne");
 		Add<LeaderboardButton>(root, "Leaderboard");
 		var rate = Add<RateCoinsButton>(root, "RateCoins");
 		rate.CAN_AWARD_RATE = true;

@@ -25,7 +25,9 @@ public static class Program
 					Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 					break;
 				case "click":
-					Console.WriteLine(Host.Click(words[1]) ? "> clicked " + words[1] : "> no active button named " + words[1]);
+					// The +1 button is the device's own, drawn over the game: PlusOne presses it.
+					bool clicked = words[1] == "PlusOne" ? AN_PlusButton.Click() : Host.Click(words[1]);
+					Console.WriteLine(clicked ? "> clicked " + words[1] : "> no active button named " + words[1]);
 					Host.Frame();
 					break;
 				case "pause":

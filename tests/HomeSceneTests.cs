@@ -81,18 +81,17 @@ public class HomeSceneTests : GameTest
 	public void ThePlusOneButtonShowsFromTheSecondSessionAndCountsClicks()
 	{
 		Launch(1);
-		new GameObject("PlusOne").AddComponent<PlusOneButton>();
-		Host.Frame();
-		Assert.True(Logged("Not showing plus one"));
-		AN_PlusButton.Last = null;
+		Assert.True(Logged("Not showing plus one to new or old user: 0"));
+		Assert.False(AN_PlusButton.Click());
 
 		Relaunch(1);
-		new GameObject("PlusOne").AddComponent<PlusOneButton>();
-		Host.Frame();
-		Assert.True(AN_PlusButton.Last.IsShown);
-		AN_PlusButton.Last.Click();
+		Assert.True(AN_PlusButton.Click());
 		Assert.Equal(1, PlayerPrefs.GetInt("PlusOneIndex", 0));
 		Host.Find("PlusOne").SetActive(false);
 		Assert.False(AN_PlusButton.Last.IsShown);
+
+		PlayerPrefs.SetInt("PlusOneIndex", 10);
+		Relaunch(1);
+		Assert.False(AN_PlusButton.Click());
 	}
 }

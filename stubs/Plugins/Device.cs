@@ -125,6 +125,11 @@ public class AN_PlusButton
 
 	public event Action ButtonClicked;
 
+	static AN_PlusButton()
+	{
+		Host.Resetting += () => Last = null;
+	}
+
 	public AN_PlusButton(string url, AN_PlusBtnSize btnSize, AN_PlusBtnAnnotation annotation)
 	{
 		this.url = url;
@@ -153,9 +158,14 @@ public class AN_PlusButton
 	{
 	}
 
-	/// <summary>The host clicks the button.</summary>
-	public void Click()
+	/// <summary>The host clicks the last button while it is shown; false when none is shown.</summary>
+	public static bool Click()
 	{
-		ButtonClicked?.Invoke();
+		if (Last == null || !Last.IsShown)
+		{
+			return false;
+		}
+		Last.ButtonClicked?.Invoke();
+		return true;
 	}
 }
