@@ -27,7 +27,8 @@ public abstract class GameTest : IDisposable
 		AndroidNotificationManager.LaunchNotificationId = -1;
 		UM_GameServiceManager.SignInFails = false;
 		UM_InAppPurchaseManager.BillingAvailable = true;
-		WWW.Hosts = string.Empty;
+		// The studio's API goes to a port of this machine where nothing listens, unless a test starts the server.
+		WWW.Hosts = "api.gateway.example=http://127.0.0.1:" + FreePort();
 		AppConfig.TEST = false;
 		WelrinorLibSetting.AmazonBuild = false;
 		GlobalData.currentLevel = 0;

@@ -75,7 +75,6 @@ public class PurchaseTests : GameTest
 	[Fact]
 	public void AFailedValidationGrantsNothing()
 	{
-		WWW.Hosts = "api.gateway.example=http://127.0.0.1:" + FreePort();
 		Launch(1);
 		UM_InAppPurchaseManager.PayForTest(true);
 		WelrinorSingleton<BillingManager>.Instance.Purchase("GemLarge");
