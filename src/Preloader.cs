@@ -11,7 +11,6 @@ using Welrinor.Dalmelix.API;
 /// </summary>
 public class Preloader : MonoBehaviour
 {
-	bool advIdAnswered;
 	bool signInFinished = true;
 
 	void Start()
@@ -31,9 +30,6 @@ public class Preloader : MonoBehaviour
 		WelrinorSingleton<LoginManager>.Instance.Initialize();
 		WelrinorSingleton<GameServiceManager>.Instance.Initialize();
 		WelrinorSingleton<DownloadImage>.Instance.Initialize();
-
-		// Asked after WelrinorIdentifiers, the device answers this once it has given that one the id.
-		Application.RequestAdvertisingIdentifierAsync((string advertisingId, bool trackingEnabled, string error) => advIdAnswered = true);
 
 		if (WelrinorSingleton<LoginManager>.Instance.CanAutoConnect())
 		{
@@ -60,7 +56,7 @@ public class Preloader : MonoBehaviour
 	IEnumerator LoadHome()
 	{
 		float start = Time.realtimeSinceStartup;
-		while (!signInFinished || (!advIdAnswered && Time.realtimeSinceStartup - start < 10.0f))
+		while (!signInFinished || (!WelrinorSingleton<WelrinorIdentifiers>.Instance.AdvIdAnswered && Time.realtimeSinceStartup - start < 10.0f))
 		{
 			yield return null;
 		}

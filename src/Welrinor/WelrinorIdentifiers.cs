@@ -22,6 +22,11 @@ namespace Welrinor
 
 		public string AdvertiserId { get; private set; }
 
+		/// <summary>
+		/// Whether the device has answered the request for the advertising id, with an id or without.
+		/// </summary>
+		public bool AdvIdAnswered { get; private set; }
+
 		public bool HasAdvId
 		{
 			get { return !string.IsNullOrEmpty(AdvertiserId); }
@@ -54,6 +59,7 @@ namespace Welrinor
 					WelrinorLog.Warn("No advertising id: " + error);
 				}
 				AdvertiserId = advertisingId;
+				AdvIdAnswered = true;
 			});
 		}
 
