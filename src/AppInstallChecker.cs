@@ -194,7 +194,7 @@ public class AppInstallChecker : WelrinorSingleton<AppInstallChecker> {
 		foreach (var item in canPromote) {
 			rand -= item.weightage;
 
-			if(rand <= 0) {
+			if(rand < 0) {
 				return item;
 			}
 		}

@@ -35,6 +35,10 @@ public class CrossPromotionTests : GameTest
 		Assert.Equal(urls[0], Checker.GetLowestViewed(urls));
 		Relaunch(2);
 		Assert.Equal(urls[0], Checker.GetLowestViewed(urls));
+
+		// The last app of equal weights gets its share too.
+		Checker.canPromote = new List<PromoApp> { new PromoApp { package = "a", weightage = 1 }, new PromoApp { package = "b", weightage = 1 } };
+		Assert.Contains("b", Enumerable.Range(0, 20).Select(i => Checker.GetAppToPromote().package));
 	}
 
 	[Fact]
