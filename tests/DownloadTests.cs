@@ -47,7 +47,7 @@ public class DownloadTests : GameTest
 		}) { IsBackground = true }.Start();
 	}
 
-	List<Texture2D> Download(string url, bool valid = false)
+	List<Texture2D> Download(string url, bool valid = false, bool memory = false)
 	{
 		var got = new List<Texture2D>();
 		if (valid)
@@ -56,7 +56,7 @@ public class DownloadTests : GameTest
 		}
 		else
 		{
-			WelrinorSingleton<DownloadImage>.Instance.Download(url, got.Add);
+			WelrinorSingleton<DownloadImage>.Instance.Download(url, got.Add, memory);
 		}
 		Host.Run(0.2f);
 		return got;
@@ -88,6 +88,12 @@ public class DownloadTests : GameTest
 		Download(root + "big.png");
 		File.SetLastWriteTimeUtc(Directory.GetFiles(Path.Combine(Folder, "img"))[0], DateTime.UtcNow.AddHours(-121));
 		Assert.Equal(2, Download(root + "big.png").Count);
+
+		// The stale copy handed out first stays usable when the fresh one replaces it in memory.
+		File.SetLastWriteTimeUtc(Directory.GetFiles(Path.Combine(Folder, "img"))[0], DateTime.UtcNow.AddHours(-121));
+		var twice = Download(root + "big.png", false, true);
+		Assert.Equal(2, twice.Count);
+		Assert.True(twice[0] != null);
 	}
 
 	[Fact]
@@ -121,6 +127,12 @@ public class DownloadTests : GameTest
 		var png = new Texture2D(2, 2, TextureFormat.ARGB32, false);
 		Assert.True(png.LoadImage(File.ReadAllBytes(path)));
 		Assert.Equal(Screen.width, png.width);
+
+		// A second capture under the same name removes the old file before the new one is written.
+		shot.Capture("shot.png");
+		Assert.False(File.Exists(path));
+		Host.Run(0.2f);
+		Assert.True(File.Exists(path));
 	}
 
 	public override void Dispose()

@@ -145,9 +145,9 @@ namespace Welrinor
 		{
 			if (memCache.ContainsKey(url))
 			{
-				if (memCache[url] != null)
+				if (memCache[url] != null && !IsValidTex2D(memCache[url]))
 				{
-					// Callers still holding the replaced texture are left with a destroyed object.
+					// Only a texture too small to be handed out is destroyed; a valid one may still be held by a caller.
 					UnityEngine.Object.Destroy(memCache[url]);
 				}
 				memCache.Remove(url);

@@ -69,6 +69,7 @@ namespace Welrinor
             if (File.Exists(getScreenShotFilePath()))
             {
                 WelrinorLog.Dbg("Deleting the file at: " + getScreenShotFilePath());
+                File.Delete(getScreenShotFilePath());
             }
             else
             {
@@ -83,7 +84,7 @@ namespace Welrinor
         {
             WelrinorLog.Dbg("CaptureCoroutine is called.");
             // Waits one more frame after the capture call, because the file is written
-            // asynchronously. ScreenshotCompleted can still fire before the file exists.
+            // asynchronously. ScreenshotCompleted can still fire before the new file exists.
             yield return new WaitForEndOfFrame();
             WelrinorLog.Dbg("CaptureCoroutine screen is getting called.");
             Application.CaptureScreenshot(fileName);
