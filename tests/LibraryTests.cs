@@ -24,16 +24,19 @@ public class LibraryTests : GameTest
 	{
 		Assert.Equal("$9.99", WelrinorStringLib.GetNewPrice("$4.99", 2));
 		Assert.Equal("abc", WelrinorStringLib.GetNewPrice("abc", 2));
+		Assert.Equal("$2,468.99", WelrinorStringLib.GetNewPrice("$1,234.50", 2));
 		string day = DateTime.Now.ToString("yyyyMM") + DateTime.Now.Day.ToString("00");
 		Assert.Equal("http://a/b?dtDay=" + day, WelrinorStringLib.RandomizeDaily("http://a/b?"));
 		Assert.Equal("http://a/b?x=1&dtDay=" + day, WelrinorStringLib.RandomizeDaily("http://a/b?x=1"));
 		Assert.EndsWith("dtDay=" + DateTime.Now.ToString("yyyyMM") + (DateTime.Now.Day / 7).ToString("00"), WelrinorStringLib.RandomizeWeekly("http://a"));
 		Assert.Equal("List (Int32) [1,2]", WelrinorStringLib.ToListString(new List<int> { 1, 2 }));
 		Assert.Equal("List (Int32) []", WelrinorStringLib.ToListString(new List<int>()));
+		Assert.Equal("List (String) [a,]", WelrinorStringLib.ToListString(new List<string> { "a", null }));
 		Assert.Equal("Dictionary (String , Int32) [ (a,1) ]", WelrinorStringLib.ToDictString(new Dictionary<string, int> { { "a", 1 } }));
 		WelrinorStringLib.PrintBigString("big", new string('x', 900));
 		Assert.True(Logged("big[3-end] " + new string('x', 100)));
 		Assert.Equal("Bubble", WelrinorStringLib.Truncate("Bubble Bird", 8));
+		Assert.Equal("Bubbl", WelrinorStringLib.Truncate("Bubble", 5));
 		Assert.Equal("abc\ndef\ng", WelrinorStringLib.Break("abcdefg", 3));
 		Assert.True(WelrinorStringLib.IsListNullOrEmpty<int>(null));
 		Assert.Equal("1234.50", WelrinorStringLib.getCurrencyString("USD 1,234.50 net"));

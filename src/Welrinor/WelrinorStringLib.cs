@@ -53,8 +53,9 @@ namespace Welrinor
         /// <param name="multi">Multi.</param>
         public static string GetNewPrice(string price, float multi)
         {
-            // Splits the price into text before the first digit or dot, the numeric run, and
-            // everything after it, e.g. "$4.99 USD" gives "$", "4.99" and " USD".
+            // Splits the price into text before the first digit, dot or comma, the numeric run, and
+            // everything after it, e.g. "$4.99 USD" gives "$", "4.99" and " USD". The run is read
+            // in the current culture, so "1,234.50" or "4,99" parse as the store wrote them.
             StringBuilder preSb = new StringBuilder();
             StringBuilder postSb = new StringBuilder();
             StringBuilder floatSb = new StringBuilder();
@@ -62,7 +63,7 @@ namespace Welrinor
             bool startFloat = false;
             foreach (char c in price.ToCharArray())
             {
-                // Once the numeric run starts, any later digit or dot is still appended to it, so
+                // Once the numeric run starts, any later digit, dot or comma is still appended to it, so
                 // "1.2x3" parses as "1.23".
                 if (IsFloatChar(c))
                 {
@@ -99,7 +100,7 @@ namespace Welrinor
 
         private static bool IsFloatChar(char c)
         {
-            return (c >= '0' && c <= '9') || c == '.';
+            return (c >= '0' && c <= '9') || c == '.' || c == ',';
         }
 
         /// <summary>
@@ -152,8 +153,7 @@ namespace Welrinor
             {
                 foreach (T obj in objs)
                 {
-                    // A null element throws here.
-                    sb.Append(obj.ToString());
+                    sb.Append(obj);
                     sb.Append(",");
                 }
                 // Removes the trailing comma left by the last element; when the list is empty the
@@ -341,7 +341,7 @@ namespace Welrinor
 
         /// <summary>
         /// Shortens an over-long name to maxLength+1 characters, then cuts back to the last space
-        /// so the result ends on a word boundary.
+        /// so the result ends on a word boundary; a name with no space is cut to maxLength.
         /// </summary>
         public static string Truncate(string name, int maxLength)
         {
@@ -351,6 +351,10 @@ namespace Welrinor
                 if (name.Contains(" "))
                 {
                     name = name.Substring(0, name.LastIndexOf(' '));
+                }
+                else
+                {
+                    name = name.Substring(0, maxLength);
                 }
             }
 
