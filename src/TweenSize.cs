@@ -13,7 +13,7 @@ public class TweenSize : MonoBehaviour
 	public bool tweenOnEnable;
 	
 	/// <summary>
-	/// Cached in Awake. Show calls Awake again if it is still null, so it also works before Awake
+	/// Cached in Awake. Show and Hide call Awake again if it is still null, so they also work before Awake
 	/// has run.
 	/// </summary>
 	RectTransform rt;
@@ -76,6 +76,9 @@ public class TweenSize : MonoBehaviour
 
 	public float Hide(bool animate = false){
 		LeanTween.cancel (this.gameObject);
+		if (rt == null) {
+			this.Awake();
+		}
 		if (animate) {
 			LeanTween.value (this.gameObject, (val) => { SetVal (val); }, this.final, this.start, this.time)
 				.setUseEstimatedTime (true)

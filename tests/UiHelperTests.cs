@@ -161,6 +161,14 @@ public class UiHelperTests : GameTest
 		Assert.Equal(200, tween.GetComponent<RectTransform>().sizeDelta.y);
 		tween.Hide();
 		Assert.Equal(0, tween.GetComponent<RectTransform>().sizeDelta.y);
+
+		// Hide on an object whose Awake has not run yet.
+		var hidden = new GameObject("hidden");
+		hidden.SetActive(false);
+		var early = hidden.AddComponent<TweenSize>();
+		early.start = 5;
+		early.Hide();
+		Assert.Equal(5, hidden.GetComponent<RectTransform>().sizeDelta.x);
 	}
 
 	[Fact]
@@ -200,5 +208,12 @@ public class UiHelperTests : GameTest
 		Host.Run(1.2f);
 		Assert.Equal("delay", done[2]);
 		Assert.Equal(0f, group.alpha);
+
+		// Stop, which a new fade calls first, ends the fade still running.
+		tween.CrossFadeAlpha(group, 1, 2);
+		Host.Run(0.2f);
+		tween.Stop();
+		Host.Run(1);
+		Assert.True(group.alpha < 0.2f);
 	}
 }

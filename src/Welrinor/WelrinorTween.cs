@@ -9,6 +9,8 @@ namespace Welrinor
 {
     public class WelrinorTween : WelrinorSingleton<WelrinorTween>
     {
+        private Coroutine fade;
+
         public WelrinorTween()
         {
         }
@@ -100,7 +102,7 @@ namespace Welrinor
                 // Stops earlier fades before starting a new one, so two fades do not fight over
                 // the same alpha.
                 Stop();
-                StartCoroutine(CrossFadeAlphaCoroutine(cg, target, time));
+                fade = StartCoroutine(CrossFadeAlphaCoroutine(cg, target, time));
             }
         }
 
@@ -124,7 +126,10 @@ namespace Welrinor
 
         public void Stop()
         {
-            StopCoroutine("CrossFadeAlphaCoroutine");
+            if (fade != null)
+            {
+                StopCoroutine(fade);
+            }
         }
 
         public void DelayFrame(Action onComplete)
