@@ -52,11 +52,11 @@ public class SaleManager : WelrinorSingleton<SaleManager>
 	protected override void RefreshPause()
 	{
 		base.RefreshPause();
-		// Cancels the pending scheduling call before Initialize runs again for a new session.
-		LeanTween.cancel(gameObject);
-		StopAllCoroutines();
 		if(!WelrinorSingleton<LocalAnalytics>.Instance.IsContinuedSession)
 		{
+			// Cancels the pending scheduling call before Initialize runs again for a new session.
+			LeanTween.cancel(gameObject);
+			StopAllCoroutines();
 			Initialize();
 		}
 	}

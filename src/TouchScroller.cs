@@ -7,7 +7,7 @@ public class TouchScroller : MonoBehaviour
 	/// Static, so one switch turns off every scroller at once.
 	/// </summary>
 	public static bool Enabled = true;
-	bool prevEnabled = false;
+	bool prevEnabled = true;
 
 
 	[HideInInspector]
@@ -40,6 +40,7 @@ public class TouchScroller : MonoBehaviour
 			}
 			return;
 		}
+		this.prevEnabled = Enabled;
 
 		if (WelrinorTouchInput.IsTouch())
 		{

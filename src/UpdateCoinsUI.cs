@@ -96,6 +96,7 @@ public class UpdateCoinsUI : MonoBehaviour
 		{
 		    // Counts from the last shown balance to the new one over one second. The text is also
 		    // set straight away, so it shows the final value before the tween starts updating it.
+		    LeanTween.cancel(uiText.gameObject);
 		    LeanTween.value
 		    (
                 uiText.gameObject, 

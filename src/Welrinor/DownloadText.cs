@@ -39,6 +39,7 @@ namespace Welrinor
 			{
 				callback(www.text);
 			}
+			www.Dispose();
 		}
 	}
 }
