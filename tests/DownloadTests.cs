@@ -86,11 +86,12 @@ public class DownloadTests : GameTest
 		Assert.Null(Assert.Single(Download(string.Empty)));
 
 		Download(root + "big.png");
-		File.SetLastWriteTimeUtc(Directory.GetFiles(Path.Combine(Folder, "img"))[0], DateTime.UtcNow.AddHours(-121));
+		string cached = Directory.GetFiles(Path.Combine(Folder, "img"))[0];
+		File.SetLastWriteTimeUtc(cached, DateTime.UtcNow.AddHours(-121));
 		Assert.Equal(2, Download(root + "big.png").Count);
 
 		// The stale copy handed out first stays usable when the fresh one replaces it in memory.
-		File.SetLastWriteTimeUtc(Directory.GetFiles(Path.Combine(Folder, "img"))[0], DateTime.UtcNow.AddHours(-121));
+		File.SetLastWriteTimeUtc(cached, DateTime.UtcNow.AddHours(-121));
 		var twice = Download(root + "big.png", false, true);
 		Assert.Equal(2, twice.Count);
 		Assert.True(twice[0] != null);

@@ -147,7 +147,8 @@ namespace Welrinor
 			{
 				if (memCache[url] != null && !IsValidTex2D(memCache[url]))
 				{
-					// Only a texture too small to be handed out is destroyed; a valid one may still be held by a caller.
+					// Only a texture too small to be handed out is destroyed; a valid one may still
+					// be held by a caller.
 					UnityEngine.Object.Destroy(memCache[url]);
 				}
 				memCache.Remove(url);
