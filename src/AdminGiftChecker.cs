@@ -42,7 +42,7 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
 
 	private void OnDestroy()
 	{
-		LeanTween.cancel(base.gameObject);
+		LeanTween.cancel(gameObject);
 	}
 
 	public void Check()

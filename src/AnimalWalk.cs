@@ -18,7 +18,7 @@ public class AnimalWalk : MonoBehaviour {
 	/// opposite.
 	/// </summary>
 	public void FirstPoint() {
-		animalMover.gameObject.SetActive(isStraight ? true : false);
+		animalMover.gameObject.SetActive(isStraight);
 	}
 
 	public void SecondPoint() {
@@ -34,7 +34,7 @@ public class AnimalWalk : MonoBehaviour {
 	}
 
 	public void FourthPoint() {
-		animalMover.gameObject.SetActive(!isStraight ? true : false);
+		animalMover.gameObject.SetActive(!isStraight);
 	}
 
 	public void GameOver() {

@@ -90,13 +90,11 @@ public class BuyDialog : WelrinorSingletonSafe<BuyDialog>
 		// icon.
 		if(itemSku == "WelcomePack" || itemSku == "PremiumPack" || itemSku == "ChristmasPack")
 		{
-			var shown = WelrinorSingletonSafe<WelrinorDialog>.Instance.ShowBoost(GetTheme(itemSku), GetItemIcon(itemSku), message, WelrinorSingleton<BillingManager>.Instance.GetRewardNumber(itemSku), title, buyText);
-			di = shown;
+			di = WelrinorSingletonSafe<WelrinorDialog>.Instance.ShowBoost(GetTheme(itemSku), GetItemIcon(itemSku), message, WelrinorSingleton<BillingManager>.Instance.GetRewardNumber(itemSku), title, buyText);
 		}
 		else
 		{
-			var dialog = WelrinorSingletonSafe<WelrinorDialog>.Instance.Show(message, title, new string[] { buyText }, true, GetItemIcon(item.id), parent);
-			di = dialog;
+			di = WelrinorSingletonSafe<WelrinorDialog>.Instance.Show(message, title, new string[] { buyText }, true, GetItemIcon(item.id), parent);
 		}
 			
 		di.SubscribeClosed(buttonText =>

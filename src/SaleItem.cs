@@ -20,6 +20,6 @@ public class SaleItem : MonoBehaviour
   void CheckVisibility(int value)
   {
     // Zero or negative values hide the item and leave the old text untouched.
-    gameObject.SetActive(value > 0 ? true : false);
+    gameObject.SetActive(value > 0);
   }
 }

@@ -104,8 +104,8 @@ public class UpdateCoinsUI : MonoBehaviour
 		        {
                     uiText.text = WelrinorStringLib.getNumberString((long)val, true);
                 },
-		        (float)currentCoins,
-                (float)value, 
+		        currentCoins,
+                value, 
                 SCORE_ANIM_TIME
 		    ).setEase(LeanTweenType.linear);
 

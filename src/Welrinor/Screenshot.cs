@@ -65,7 +65,7 @@ namespace Welrinor
         public void Capture(string fileName)
         {
             WelrinorLog.Dbg("Capture is called.");
-            this.fileName = fileName; ;
+            this.fileName = fileName;
             if (File.Exists(getScreenShotFilePath()))
             {
                 WelrinorLog.Dbg("Deleting the file at: " + getScreenShotFilePath());

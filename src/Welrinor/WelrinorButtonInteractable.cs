@@ -11,8 +11,7 @@ namespace Welrinor {
 
         protected override void OnClick() {
             base.OnClick();
-            WelrinorTween tweener = WelrinorTween.Instance;
-            tweener.ButtonInteractable(button, time);
+            WelrinorTween.Instance.ButtonInteractable(button, time);
         }
 
         protected void OnEnable() {

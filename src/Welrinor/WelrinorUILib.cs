@@ -18,7 +18,7 @@ namespace Welrinor
         public static Sprite SpriteFromTexture2d(Texture2D image)
         {
             // Uses the whole texture with a centred pivot and 100 pixels per unit.
-            return Sprite.Create(image, new Rect(0f, 0f, (float)image.width, (float)image.height), new Vector2(0.5f, 0.5f), 100);
+            return Sprite.Create(image, new Rect(0f, 0f, image.width, image.height), new Vector2(0.5f, 0.5f), 100);
         }
 
 

@@ -93,8 +93,7 @@ namespace Welrinor.Dalmelix
 
 						if (!string.IsNullOrEmpty(w.error))
 						{
-							string debugData = string.Empty;
-							WelrinorGoogleAnalytics.Client.SendEventHit("LambdaError", apiPath, w.error, -1, json, debugData);
+							WelrinorGoogleAnalytics.Client.SendEventHit("LambdaError", apiPath, w.error, -1, json, string.Empty);
 							WelrinorLog.Warn("Lambda: " + w.error + " at " + apiPath);
 							// Every path calls the callback exactly once: with an error, with the
 							// text, or with "TIMEOUT".
