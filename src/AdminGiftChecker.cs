@@ -26,7 +26,7 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
 		ConfigDownloader.ConfigUpdated -= Check;
 		ConfigDownloader.ConfigUpdated += Check;
 		// On first run an empty list is saved, so ReadList always finds a JSON array to parse.
-		if (!ObscuredPrefs.HasKey("AdminGiftUsed"))
+		if (!ObscuredPrefs.HasKey(PP_GIFT_ID_USED))
 		{
 			SaveList();
 		}
@@ -150,8 +150,7 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
 
 	private void OnLevelWasLoaded(int level)
 	{
-		// Build index 2 is Constants.Levels.HOME.
-		if (SceneManager.GetActiveScene().buildIndex == 2 && MyGiftAvailable)
+		if (SceneManager.GetActiveScene().buildIndex == Constants.Levels.HOME && MyGiftAvailable)
 		{
 			AwardGift();
 		}
@@ -159,11 +158,11 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
 
 	private void SaveList()
 	{
-		ObscuredPrefs.SetString("AdminGiftUsed", JsonConvert.SerializeObject(giftUsed));
+		ObscuredPrefs.SetString(PP_GIFT_ID_USED, JsonConvert.SerializeObject(giftUsed));
 	}
 
 	private void ReadList()
 	{
-		giftUsed = JsonConvert.DeserializeObject<List<string>>(ObscuredPrefs.GetString("AdminGiftUsed"));
+		giftUsed = JsonConvert.DeserializeObject<List<string>>(ObscuredPrefs.GetString(PP_GIFT_ID_USED));
 	}
 }

@@ -4,8 +4,7 @@ public class Constants
 {
 
 	/// <summary>
-	/// These are scene build indices. AdminGiftChecker compares buildIndex with 2, so HOME must
-	/// stay in that slot.
+	/// These are scene build indices.
 	/// </summary>
 	public class Levels
 	{

@@ -33,9 +33,9 @@ namespace Welrinor
 
 		private void Start()
 		{
-			string path = Application.persistentDataPath + "/" + "img";
+			string path = Application.persistentDataPath + "/" + FOLDER_NAME;
 			// With no stored date the default is now, so a first run does not clear.
-			if (DateTime.Now.Subtract(WelrinorPlayerPrefs.GetDate("LastClean", DateTime.Now)).TotalDays > 15.0)
+			if (DateTime.Now.Subtract(WelrinorPlayerPrefs.GetDate("LastClean", DateTime.Now)).TotalDays > MAX_DAYS)
 			{
 				Clear();
 			}
@@ -48,11 +48,11 @@ namespace Welrinor
 
 		public void Clear()
 		{
-			string text = Application.persistentDataPath + "/" + "img";
-			if (Directory.Exists(text))
+			string path = Application.persistentDataPath + "/" + FOLDER_NAME;
+			if (Directory.Exists(path))
 			{
-				WelrinorLog.Warn("Deleting: " + text);
-				Directory.Delete(text, true);
+				WelrinorLog.Warn("Deleting: " + path);
+				Directory.Delete(path, true);
 			}
 			WelrinorPlayerPrefs.SetDate("LastClean", DateTime.Now);
 		}
@@ -76,7 +76,7 @@ namespace Welrinor
 
 		private string GetPersistentFilePath(string url)
 		{
-			return Application.persistentDataPath + "/" + "img" + "/" + GetCleanedUrl(url);
+			return Application.persistentDataPath + "/" + FOLDER_NAME + "/" + GetCleanedUrl(url);
 		}
 
 		public void DownloadValid(string url, Action<Texture2D> downloaded, bool memory = false)
@@ -127,7 +127,7 @@ namespace Welrinor
 						// The cached copy is returned at once. If it is 120 hours old or more, a
 						// download follows, and the callback runs a second time.
 						downloaded(texture2D);
-						if (DateTime.UtcNow.Subtract(File.GetLastWriteTimeUtc(persistentFilePath)).TotalHours < 120.0)
+						if (DateTime.UtcNow.Subtract(File.GetLastWriteTimeUtc(persistentFilePath)).TotalHours < MAX_CACHE_HOURS)
 						{
 							return;
 						}
@@ -192,9 +192,9 @@ namespace Welrinor
 								File.WriteAllBytes(GetPersistentFilePath(url), downloadedTexture.EncodeToPNG());
 							}
 						}
-						catch (Exception ex2)
+						catch (Exception ex)
 						{
-							WelrinorLog.Warn("Error when image caching: " + ex2.Message);
+							WelrinorLog.Warn("Error when image caching: " + ex.Message);
 						}
 					}
 					if (IsValidTex2D(downloadedTexture))

@@ -217,7 +217,7 @@ namespace Welrinor
                 GoogleAnalytics.Client.SendEventHit ("SystemInfo", "screen", Screen.currentResolution.ToString(),1);
                 if (!string.IsNullOrEmpty(WelrinorSingleton<WelrinorIdentifiers>.Instance.AdvertiserId))
                 {
-                    GoogleAnalytics.Client.SetCustomDimension(6, WelrinorSingleton<WelrinorIdentifiers>.Instance.AdvertiserId);
+                    GoogleAnalytics.Client.SetCustomDimension(Constants.Analytics.CustomDimensions.ADVERTISTING_ID, WelrinorSingleton<WelrinorIdentifiers>.Instance.AdvertiserId);
                 }
                 else
                 {
@@ -225,7 +225,7 @@ namespace Welrinor
                 }
                 if (!string.IsNullOrEmpty(WelrinorSingleton<WelrinorIdentifiers>.Instance.DeviceId))
                 {
-                    GoogleAnalytics.Client.SetCustomDimension(5, WelrinorSingleton<WelrinorIdentifiers>.Instance.DeviceId);
+                    GoogleAnalytics.Client.SetCustomDimension(Constants.Analytics.CustomDimensions.DEVICE_ID, WelrinorSingleton<WelrinorIdentifiers>.Instance.DeviceId);
                 }
                 else
                 {
@@ -236,7 +236,7 @@ namespace Welrinor
 					(SA.Pattern.Singleton<UM_GameServiceManager>.Instance.Player != null) &&
 					(!string.IsNullOrEmpty(SA.Pattern.Singleton<UM_GameServiceManager>.Instance.Player.PlayerId)))
 				{
-					GoogleAnalytics.Client.SetCustomDimension(1, SA.Pattern.Singleton<UM_GameServiceManager>.Instance.Player.PlayerId);
+					GoogleAnalytics.Client.SetCustomDimension(Constants.Analytics.CustomDimensions.GAME_SERVICE_ID, SA.Pattern.Singleton<UM_GameServiceManager>.Instance.Player.PlayerId);
 				}
 
                 WelrinorPlayerPrefs.SetBool(ppKey, true);
@@ -348,8 +348,8 @@ namespace Welrinor
         public void SetCustomHitDimensions()
         {
             GoogleAnalytics.Client.SetScreenName(GoogleAnalytics.Client.lastScreenName);
-            GoogleAnalytics.Client.SetCustomDimension(9, WelrinorSingleton<LocalAnalytics>.Instance.GetAppSessionCount().ToString());
-            GoogleAnalytics.Client.SetCustomDimension(8, GetCurrentOrMaxLevel().ToString());
+            GoogleAnalytics.Client.SetCustomDimension(Constants.Analytics.CustomDimensions.SESSION_COUNT, WelrinorSingleton<LocalAnalytics>.Instance.GetAppSessionCount().ToString());
+            GoogleAnalytics.Client.SetCustomDimension(Constants.Analytics.CustomDimensions.LEVEL_NUM, GetCurrentOrMaxLevel().ToString());
         }
 
         public int GetMaxLevel()
