@@ -78,9 +78,8 @@ public class AppConfig {
 
 	public static float GetNewFactor() {
 		int currMaxLevelUnlocked = WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked;
-		// Level thresholds are 50, 100, 175, 250 and 350. BASE_GOLD_VALUE doubles as the first
-		// threshold.
-		if(currMaxLevelUnlocked <= BASE_GOLD_VALUE) {
+		// Level thresholds are 50, 100, 175, 250 and 350.
+		if(currMaxLevelUnlocked <= 50) {
 			return 0.5f;
 		} else if(currMaxLevelUnlocked <= 100) {
 			return 0.75f;

@@ -101,7 +101,7 @@ namespace Welrinor
 			if (!pause && addCoinsOnAppResume) {
 				// awarding coins to user
 				// if less then 10 seconds, it was no completed rating ! 
-				if (DateTime.UtcNow.Subtract (exitTime).TotalSeconds > 10d) {
+				if (DateTime.UtcNow.Subtract (exitTime).TotalSeconds > RATE_ME_DELAY) {
 					WelrinorLog.Dbg ("Giving coins ");
 					AwardCoins();
 					UniRate.Instance.ratedThisVersion = true;

@@ -44,7 +44,7 @@ namespace Welrinor
             public int border;
         }
 
-        //courport to capture screenshot
+        //coroutine to capture screenshot
         private IEnumerator CaptureScreenPixelsCoroutine(CaptureScreenInfo captureScreenInfo)
         {
             // Reading pixels is valid only after the frame has rendered.
@@ -79,7 +79,7 @@ namespace Welrinor
             StartCoroutine("CaptureCoroutine");
         }
 
-        //courport to capture screenshot
+        //coroutine to capture screenshot
         private IEnumerator CaptureCoroutine()
         {
             WelrinorLog.Dbg("CaptureCoroutine is called.");

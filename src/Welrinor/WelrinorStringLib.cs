@@ -363,7 +363,7 @@ namespace Welrinor
         }
 
         /// <summary>
-        /// Inserts a new line into TheSring every max chars.
+        /// Inserts a new line into the string every max chars.
         /// </summary>
         /// <returns>The broken string.</returns>
         /// <param name="value">Value.</param>

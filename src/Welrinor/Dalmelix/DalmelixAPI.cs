@@ -63,7 +63,7 @@ namespace Welrinor.Dalmelix
 				// apiPath is relative, for example "userdevice" or "purchase/apple".
 				apiPath = DALMELIX_API_PATH + apiPath;
 
-				Log("Dalmelix API ex≥ecuting: " + apiPath);
+				Log("Dalmelix API executing: " + apiPath);
 
 				float start = Time.unscaledTime;
 				bool timeout = false;

@@ -9,7 +9,7 @@ namespace Welrinor.Dalmelix.API
         {
         }
 
-        public ValidateRequest (string transactionId, string productId, string productName, double amount, string currency, string advertiserId, string gameId, string dalmelixUerId = null, double? offset = null, int? maxValidDays = null, int? level = null, int? maxLevel = null)
+        public ValidateRequest (string transactionId, string productId, string productName, double amount, string currency, string advertiserId, string gameId, string dalmelixUserId = null, double? offset = null, int? maxValidDays = null, int? level = null, int? maxLevel = null)
         {
             this.transactionId = transactionId;
             this.productId = productId;
@@ -18,7 +18,7 @@ namespace Welrinor.Dalmelix.API
             this.currency = currency;
             this.advId = advertiserId;
             this.gameId = gameId;
-            this.dalmelixUserId = dalmelixUerId;
+            this.dalmelixUserId = dalmelixUserId;
             this.offset = offset;
             this.maxDays = maxValidDays;
             this.level = level;
