@@ -83,7 +83,7 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
 		// A gift with no message is never shown, so it is never granted or marked used.
 		if (!string.IsNullOrEmpty(gift.Message))
 		{
-			WelrinorSingletonSafe<WelrinorDialog>.Instance.Show(gift.Message, gift.Title, new string[1]
+			WelrinorSingletonSafe<WelrinorDialog>.Instance.Show(gift.Message, gift.Title, new string[]
 			{
 				TextStrings.Get(Google2u.Localization.rowIds.ID_OK)
 			}, true, WelrinorSingletonSafe<BuyDialog>.Instance.adminGift).Closed += delegate(string buttonText)

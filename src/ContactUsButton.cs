@@ -64,7 +64,7 @@ public class ContactUsButton : WelrinorButtonInteractable {
         sb.Append(NL);
 
         // we'll send serialized json - and keep 'less' of a blob to support read
-        sb.Append(WelrinorCrypter.Encrypt(WelrinorJsonConvert.SerializeObjectIgnoreNull((new MyDeviceData()),Newtonsoft.Json.Formatting.Indented,System.String.Empty), System.String.Empty));
+        sb.Append(WelrinorCrypter.Encrypt(WelrinorJsonConvert.SerializeObjectIgnoreNull(new MyDeviceData(),Newtonsoft.Json.Formatting.Indented,System.String.Empty), System.String.Empty));
         sb.Append(NL);
 
         sb.Append("------------------------------------------");
